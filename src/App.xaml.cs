@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace bugspots.net
+{
+    public partial class App : Application
+    {
+    }
+}
