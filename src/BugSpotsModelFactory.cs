@@ -50,9 +50,10 @@ namespace bugspots.net
                         // t runs from 0 at the oldest fix to 1 at the newest.
                         double t = newest == oldest ? 1.0 : (double)(fix.Time.Ticks - oldest) / (newest - oldest);
                         double score = 1.0 / (1.0 + Math.Exp(-12.0 * t + 12.0));
+                        var node = new BugSpotsFix(fix.Revision, fix.Author, fix.LogMessage);
                         foreach (SvnChangeItem change in fix.ChangedPaths.Where(c => c.NodeKind != SvnNodeKind.Directory))
                         {
-                            model.AddFix(change.Path, new BugSpotsFix(fix.Revision, fix.Author, fix.LogMessage), score);
+                            model.AddFix(change.Path, node, score);
                         }
                     }
                 }
