@@ -67,13 +67,14 @@ namespace SharpSvn
             {
                 command.Add("--include-externals");
             }
+            string targetPath = RepositoryPath(root, (string)info.Element("url"));
             list = new Collection<SvnListEventArgs>();
             foreach (XElement entry in Run(target.Uri, command).Descendants("entry"))
             {
                 // Entries of an external stand where the external is defined.
                 XElement external = entry.Parent.Name == "external" ? entry.Parent : null;
                 string basePath = external == null
-                    ? RepositoryPath(root, (string)info.Element("url"))
+                    ? targetPath
                     : RepositoryPath(root, (string)external.Attribute("parent_url")).TrimEnd('/') + "/" + (string)external.Attribute("target");
                 list.Add(new SvnListEventArgs
                 {
